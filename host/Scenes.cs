@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         Engine.scenes.Clear();
         Engine.scenes.Add(("MainMenu", MenuScene));
-        Engine.scenes.Add(("Level1", null));
+        Engine.scenes.Add(("Level1", Level1Scene));
         Engine.scenes.Add(("Level2", null));
         Engine.scenes.Add(("Credits", CreditsScene));
         Engine.scenes.Add(("DropdownSample", DropdownScene));
@@ -90,6 +90,45 @@ public static partial class Scenes
 
     static void SetPrivate(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+    // Two or three beeps for a voice that types its lines.
+    static AudioClip[] Beeps() => new[] { new AudioClip("beep1", 0.1f), new AudioClip("beep2", 0.1f), new AudioClip("beep3", 0.1f) };
+
+    static void Floor(string name, Vector3 top, Vector3 size, string tag)
+    {
+        GameObject floor = Make(name, top - new Vector3(0, size.y / 2, 0));
+        floor.tag = tag;
+        Solid(floor, size);
+    }
+
+    // The player standing on the ground: a character controller with a child camera, walking and
+    // footsteps.
+    static GameObject Player(Vector3 feet)
+    {
+        GameObject player = Make("Player", feet + new Vector3(0, 1, 0));
+        player.tag = "Player";
+        player.AddComponent<CharacterController>();
+        PlayerMovement movement = player.AddComponent<PlayerMovement>();
+        movement.playerCamera = Make("Camera", new Vector3(0, 0.6f, 0), player).AddComponent<Camera>();
+        FootstepManager steps = player.AddComponent<FootstepManager>();
+        steps.footstepSource = player.AddComponent<AudioSource>();
+        steps.tileClip = new AudioClip("tile step", 0.3f);
+        steps.gravelClip = new AudioClip("gravel step", 0.3f);
+        return player;
+    }
+
+    // The dialogue box (parent, panel, text), hidden, and its DialogueManager with a beeping source.
+    static DialogueManager Dialogue()
+    {
+        GameObject box = Hidden(Make("DialogueBox"));
+        DialogueManager dialogue = Make("Dialogue").AddComponent<DialogueManager>();
+        dialogue.speakParent = box;
+        dialogue.panelImage = Panel("DialoguePanel", Color.black, box);
+        dialogue.interactTXT = Text("DialogueText", "", box);
+        dialogue.audioSource = dialogue.gameObject.AddComponent<AudioSource>();
+        dialogue.typingSounds = Beeps();
+        return dialogue;
+    }
 
     static void MenuScene()
     {

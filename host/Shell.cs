@@ -116,7 +116,7 @@ public static class Shell
         if (Player != null)
         {
             (float yaw, float pitch) = View(Player.GetComponentInChildren<Camera>().transform.forward);
-            Engine.Print($"player at {Player.transform.position}, view yaw {yaw:0} pitch {pitch:0}");
+            Engine.Print($"player at {Player.transform.position}, view yaw {yaw + 0f:0} pitch {pitch + 0f:0}");
         }
         foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
         {
