@@ -13,7 +13,7 @@ public static partial class Scenes
         Engine.scenes.Clear();
         Engine.scenes.Add(("MainMenu", MenuScene));
         Engine.scenes.Add(("Level1", Level1Scene));
-        Engine.scenes.Add(("Level2", null));
+        Engine.scenes.Add(("Level2", Level2Scene));
         Engine.scenes.Add(("Credits", CreditsScene));
         Engine.scenes.Add(("DropdownSample", DropdownScene));
     }
