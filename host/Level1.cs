@@ -16,11 +16,10 @@ public static partial class Scenes
         Camera camera = player.GetComponentInChildren<Camera>();
         DialogueManager dialogue = Dialogue();
 
-        GameObject prompt = Hidden(Make("Prompt"));
-        TextMeshProUGUI promptText = Text("PromptText", "E", prompt);
+        (GameObject prompt, TextMeshProUGUI promptText) = Prompt("Prompt");
+        promptText.text = "E";
         GameObject questUI = Hidden(Make("QuestUI"));
         TextMeshProUGUI questText = Text("QuestText", "", questUI);
-        GameObject clerkBox = Hidden(Make("ClerkBox"));
         Image scarePanel = Panel("ScarePanel", Clear);
         TextMeshProUGUI scareLogo = Text("ScareLogo", "W4IT");
         scareLogo.color = new Color(1, 1, 1, 0);
@@ -58,9 +57,7 @@ public static partial class Scenes
 
         GameObject clerkZone = Trigger("Clerk", new Vector3(18, 0, 2), new Vector3(3, 2, 3));
         DialogueNPC clerk = clerkZone.AddComponent<DialogueNPC>();
-        clerk.speakParent = clerkBox;
-        clerk.panelImage = Panel("ClerkPanel", Color.black, clerkBox);
-        clerk.dialogueTXT = Text("ClerkText", "", clerkBox);
+        (clerk.speakParent, clerk.panelImage, clerk.dialogueTXT) = Box("Clerk");
         clerk.interUI = prompt;
         clerk.dialogueUI = promptText;
         clerk.freezer = freezer;

@@ -13,9 +13,7 @@ public static partial class Scenes
     static EnemyNPC Speaker(string name, Vector3 position, string message)
     {
         EnemyNPC npc = Prop(name, position).AddComponent<EnemyNPC>();
-        npc.speakParent = Hidden(Make(name + "Box"));
-        npc.panelImage = Panel(name + "Panel", Color.black, npc.speakParent);
-        npc.dialogueTXT = Text(name + "Text", "", npc.speakParent);
+        (npc.speakParent, npc.panelImage, npc.dialogueTXT) = Box(name);
         npc.message = message;
         npc.anim = npc.gameObject.AddComponent<Animator>();
         npc.dot = npc.GetComponent<Renderer>();
@@ -25,12 +23,6 @@ public static partial class Scenes
         npc.audioSource = npc.gameObject.AddComponent<AudioSource>();
         npc.bleeps = Beeps();
         return npc;
-    }
-
-    static (GameObject prompt, TextMeshProUGUI text) Prompt(string name)
-    {
-        GameObject prompt = Hidden(Make(name));
-        return (prompt, Text(name + "Text", "", prompt));
     }
 
     /// <summary>

@@ -81,6 +81,19 @@ public static partial class Scenes
         return image;
     }
 
+    // A hidden dialogue box NAMEBox holding a black NAMEPanel and a NAMEText.
+    static (GameObject box, Image panel, TextMeshProUGUI text) Box(string name)
+    {
+        GameObject box = Hidden(Make(name + "Box"));
+        return (box, Panel(name + "Panel", Color.black, box), Text(name + "Text", "", box));
+    }
+
+    static (GameObject prompt, TextMeshProUGUI text) Prompt(string name)
+    {
+        GameObject prompt = Hidden(Make(name));
+        return (prompt, Text(name + "Text", "", prompt));
+    }
+
     static Button Button(string name, string label)
     {
         Button button = Panel(name, Color.white).gameObject.AddComponent<Button>();
@@ -120,11 +133,8 @@ public static partial class Scenes
     // The dialogue box (parent, panel, text), hidden, and its DialogueManager with a beeping source.
     static DialogueManager Dialogue()
     {
-        GameObject box = Hidden(Make("DialogueBox"));
         DialogueManager dialogue = Make("Dialogue").AddComponent<DialogueManager>();
-        dialogue.speakParent = box;
-        dialogue.panelImage = Panel("DialoguePanel", Color.black, box);
-        dialogue.interactTXT = Text("DialogueText", "", box);
+        (dialogue.speakParent, dialogue.panelImage, dialogue.interactTXT) = Box("Dialogue");
         dialogue.audioSource = dialogue.gameObject.AddComponent<AudioSource>();
         dialogue.typingSounds = Beeps();
         return dialogue;

@@ -113,10 +113,11 @@ public static class Shell
     static void Show()
     {
         Engine.Print($"scene {Engine.sceneIndex} {Engine.scenes[Engine.sceneIndex].name}, {Screen.width}x{Screen.height}{(Screen.fullScreen ? " full screen" : "")}, cursor {Cursor.lockState}{(Cursor.visible ? "" : " hidden")}");
-        if (Player != null)
+        GameObject player = Player;
+        if (player != null)
         {
-            (float yaw, float pitch) = View(Player.GetComponentInChildren<Camera>().transform.forward);
-            Engine.Print($"player at {Player.transform.position}, view yaw {yaw + 0f:0} pitch {pitch + 0f:0}");
+            (float yaw, float pitch) = View(player.GetComponentInChildren<Camera>().transform.forward);
+            Engine.Print($"player at {player.transform.position}, view yaw {yaw + 0f:0} pitch {pitch + 0f:0}");
         }
         foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
         {

@@ -115,7 +115,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            List<Collider> colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled).ToList();
+            List<Collider> colliders = Physics.Colliders().ToList();
             HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in colliders.Where(c => c.isTrigger))
             {
