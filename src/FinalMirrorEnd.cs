@@ -89,8 +89,6 @@ public class FinalMirrorEnd : MonoBehaviour
 
         // 5. TRANSITION
         yield return new WaitForSeconds(1.0f);
-        // Loads build index 3, not creditsSceneName, so the build order must place the credits
-        // scene at index 3.
-        SceneManager.LoadScene(3);
+        SceneManager.LoadScene(creditsSceneName);
     }
 }

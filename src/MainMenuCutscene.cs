@@ -95,7 +95,6 @@ public class MainMenuCutscene : MonoBehaviour
             yield return null;
         }
         
-        // Loads by build index 1, so the level's place in the build order matters.
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene(firstLevelScene);
     }
 }

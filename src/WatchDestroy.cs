@@ -20,7 +20,7 @@ public class WatchDestroy : MonoBehaviour
             npc.Go();
 
             // Destroy the other object (the one with the target tag)
-            Destroy(other.gameObject);
+            if (destroyOnTouch) Destroy(other.gameObject);
         }
     }
 }

@@ -115,6 +115,12 @@ public class Level2Tests
         Assert.Contains("[sound] shred on Shredder", Game.Log);
         Assert.Equal("Yellow", Material("Speaker6"));
         Assert.Null(Game.Find("Watch"));
+
+        Game.Start(2);
+        Game.Get<WatchDestroy>("Shredder").destroyOnTouch = false;
+        Game.Run("goto AnimalTrigger", "look Watch", "press E", "goto Shredder", "wait 1");
+        Assert.Contains("[sound] shred on Shredder", Game.Log);
+        Assert.NotNull(Game.Find("Watch"));
     }
 
     [Fact]
@@ -191,5 +197,10 @@ public class Level2Tests
         Assert.Equal(1f, Game.Get<Image>("EndOverlay").color.a);
         Game.Run("wait 1.1");
         Assert.Equal(3, Engine.sceneIndex);
+
+        Game.Start(2);
+        Game.Get<FinalMirrorEnd>("MirrorTrigger").creditsSceneName = "MainMenu";
+        Game.Run("goto MirrorTrigger", "wait 6");
+        Assert.Equal(0, Engine.sceneIndex);
     }
 }

@@ -23,6 +23,11 @@ public class MenuTests
         Assert.Single(Game.Log, "[sound] drive on Car");
         Assert.True(Game.Line("[sound] drive on Car") < Game.Line("[sound] stop on Car"));
         Assert.True(Game.Line("[sound] stop on Car") < Game.Line("[scene] 1 Level1 loaded"));
+
+        Game.Start(0);
+        Game.Get<MainMenuCutscene>("Menu").firstLevelScene = "Level2";
+        Game.Run("click Play", "wait 13");
+        Assert.Equal(2, Engine.sceneIndex);
     }
 
     [Fact]
