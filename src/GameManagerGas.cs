@@ -13,7 +13,7 @@ public class GameManagerGas : MonoBehaviour
 
     private bool tankenObjectiveStarted;
     private bool enteredGasObjectiveStarted;
-    private bool energyObjectivestarted;
+    private bool energyObjectiveStarted;
     private bool npcObjectiveStarted;
     private bool soundObjectiveStarted;
 
@@ -56,10 +56,10 @@ public class GameManagerGas : MonoBehaviour
         }
 
         // CHECK 3: Freezer Door
-        if (freezerdoor.Done == true && !energyObjectivestarted)
+        if (freezerdoor.Done == true && !energyObjectiveStarted)
         {
             Energy = true;
-            energyObjectivestarted = true;
+            energyObjectiveStarted = true;
             SetNewObjective("Go pay");
         }
 
