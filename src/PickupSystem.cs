@@ -54,11 +54,11 @@ public class PickupSystem : MonoBehaviour
         RaycastHit hit;
         // Viewport (0.5, 0.5) is the screen centre, so only what the crosshair points at within
         // range counts.
-        Ray rayOrigin = playerCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f));
+        Ray ray = playerCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f));
 
         // The ray stops at the first collider it hits, so an object on another layer in front
         // blocks a pickup behind it.
-        if (Physics.Raycast(rayOrigin, out hit, range))
+        if (Physics.Raycast(ray, out hit, range))
         {
             int layer = hit.collider.gameObject.layer;
 
