@@ -25,7 +25,7 @@ public class FinalMirrorEnd : MonoBehaviour
     public Material mirrorMaterial;     
     public GameObject blackCharacter;   
     public Image blackOverlay;          
-    public TMPro.TextMeshProUGUI dialogueText;
+    public TextMeshProUGUI dialogueText;
     public AudioSource slashAudio; 
 
     [Header("Settings")]
